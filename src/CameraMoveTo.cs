@@ -126,6 +126,7 @@ public class CameraMoveTo : StateMachineBehaviourExStateTime, IGameRun {
     public void InitGameRun()
     {
         stoped = false;
+        currentState = CameraMoveToState.RunNormal;
     }
 
     public void Add()

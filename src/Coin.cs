@@ -111,10 +111,8 @@ public class Coin : MyMono
 
     private bool IsInRect(float distance)
     {
-        // The range test ignores the distance argument: it always compares the squared distance to
-        // the car, raised by m_offset, against sqrBeEatRange (0.5, about 0.71 units), not against
-        // beEatRange.
-        if ((mTrans.position - car.transform.position - m_offset).sqrMagnitude > sqrBeEatRange)
+        // Compares the squared distance to the car, raised by m_offset, against the given range.
+        if ((mTrans.position - car.transform.position - m_offset).sqrMagnitude > distance * distance)
         {
             return false;
         }
