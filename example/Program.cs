@@ -56,6 +56,7 @@ public static class Program
 			+ (speed.barrierSpeed.IsActive ? ", speed cut" : "") + (speed.jumpSpeed.IsActive ? ", jump boost" : "")
 			+ (speed.accAreaSpeed.IsActive ? ", accel area" : "") + (speed.n2oSpeed.IsActive ? ", N2O" : "")
 			+ ", shake " + SmoothFollowController.Instance.currentState
+			+ (AudioManager.AudioCrash.cur == null ? "" : ", crash sound " + (AIParent.BarrierType)Array.IndexOf(AudioManager.Instance.crashAudios, AudioManager.AudioCrash.cur))
 			+ ", coins " + CoinsNumAIGameRun.Instance.coins + ", rings " + GameRunQuan.Instance.quanNum
 			+ ", fuel " + Gas_UI_AI.Instance.oil + ", paused " + (TimeScaleNodeHead.Instance.TimeScale == 0);
 		if (state == last) return;
