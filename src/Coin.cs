@@ -20,7 +20,6 @@ public class Coin : MyMono
     private float m_addSpeed = 5f;
 
     public float beEatRange = 0.7f;
-    private float sqrBeEatRange = 0.5f;
     int i = 1;
 
 
