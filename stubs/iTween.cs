@@ -4,11 +4,10 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeOutCubic }
+	public enum EaseType { easeOutCubic }
 
 	Vector3 from, to;
 	float duration, elapsed;
-	EaseType ease;
 	GameObject completeTarget;
 	string complete;
 	bool begun;
@@ -20,13 +19,12 @@ public class iTween : MonoBehaviour
 		return h;
 	}
 
-	/// <summary>Moves the object to "position" over "time" seconds with "easetype", then sends "oncomplete".</summary>
+	/// <summary>Moves the object to "position" over "time" seconds, easing out (cubic), then sends "oncomplete".</summary>
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
 		iTween t = target.AddComponent<iTween>();
 		t.to = (Vector3)args["position"];
 		t.duration = args.ContainsKey("time") ? System.Convert.ToSingle(args["time"]) : 1;
-		t.ease = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : EaseType.easeOutCubic;
 		t.completeTarget = args["oncompletetarget"] as GameObject ?? target;
 		t.complete = args["oncomplete"] as string;
 	}
@@ -36,7 +34,7 @@ public class iTween : MonoBehaviour
 		if (!begun) { begun = true; from = transform.position; }
 		elapsed += Time.deltaTime;
 		float s = duration <= 0 ? 1 : Mathf.Clamp(elapsed / duration, 0, 1);
-		float e = ease == EaseType.linear ? s : 1 - (1 - s) * (1 - s) * (1 - s);
+		float e = 1 - (1 - s) * (1 - s) * (1 - s);
 		transform.position = from + (to - from) * e;
 		if (s < 1) return;
 		enabled = false;

@@ -21,7 +21,7 @@ public abstract class SceneTest
 	protected static GameObject Obj(string name) { return GameScene.Objects[name]; }
 	protected static T Part<T>(string name) { return Obj(name).GetComponent<T>(); }
 
-	/// <summary>Puts the car on the road at z in lane x, before the run starts.</summary>
+	/// <summary>Puts the car on the road at z in the centre lane.</summary>
 	protected static void Teleport(float z)
 	{
 		Car.transform.position = new Vector3(0, GameScene.Top(z) + 0.18f, z);
