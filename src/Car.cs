@@ -134,6 +134,7 @@ public class Car : MonoBehaviour
 		}
 		else if(_carState!=CarState.GameOver)
 		{
+			driveClip.speed=driveAnimSpeed*timeScale;
 			leftClip.speed=turnAnimSpeed*timeScale;
 			rightClip.speed=turnAnimSpeed*timeScale;			
 			shakeClip.speed=shakeAnimSpeed*timeScale;		

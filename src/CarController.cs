@@ -534,9 +534,9 @@ public class CarController:StateMachineBehaviourEx,IGameRun
 			private void ApplyGround ()
 			{
 					float deltaHeight = 0;					
-					// Pulls the body back to m_groundHeight above the front hit point; only the
-					// front ray's distance is used.
-					deltaHeight = m_groundHeight - m_frontRay.distance;	
+					// Pulls the body back to m_groundHeight above the front hit point, or above the
+					// gear hit point when only the gear ray hits.
+					deltaHeight = m_groundHeight - (m_frontIsGround ? m_frontRay.distance : m_gearRay.distance);	
 					container.transform.Translate (0, deltaHeight, 0, Space.Self);
 					float rotateX = 0;
 					//双轮碰触地面的指定偏角

@@ -15,7 +15,7 @@ public class Coin : MyMono
 
     public static CarController car;
     private static bool flag = false;
-    private static TimeScaleNode m_tsn;
+    private TimeScaleNode m_tsn;
     private bool m_IsNeedMove;
     private float m_addSpeed = 5f;
 

@@ -18,7 +18,7 @@ public class QuanAIOut : MyMono {
 	}
 
     /// <summary>
-    /// Undo the scale and position left by the hit animation and enable the trigger again so a
+    /// Undo the scale and position left by the hit animation, show the shadow and enable the trigger again so a
     /// reused ring counts once more.
     /// </summary>
     void OnEnable()
@@ -26,6 +26,8 @@ public class QuanAIOut : MyMono {
         child.localScale = initScale;
         child.localPosition = initPos;
         collider.enabled = true;
+        if (shadow != null)
+            shadow.gameObject.active = true;
 
     }
 

@@ -54,7 +54,8 @@ public class WheelTrack : MonoBehaviour
             tris[6 * i + 5] = 4 * i + 3;
         }
 
-        mesh = new Mesh();
+        if (mesh == null)
+            mesh = new Mesh();
         mesh.Clear();
         mesh.name = "WheelTrack";
         mesh.vertices = vertices;
@@ -75,7 +76,7 @@ public class WheelTrack : MonoBehaviour
     }
 
     /// <summary>
-    /// Clearing builds a new mesh, dropping all earlier tracks.
+    /// Clearing rebuilds the mesh, dropping all earlier tracks.
     /// </summary>
     public void Clear()
     {

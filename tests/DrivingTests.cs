@@ -27,10 +27,14 @@ public class DrivingTests : SceneTest
 	{
 		Host.Step(5);
 		Assert.Equal(0.18f, CarPos.y, 3);
+		Teleport(149.7f);
+		Host.Step();
+		Assert.Equal(0.28f, CarPos.y, 3);
 		Teleport(39);
 		StepUntil(() => CarPos.z > 40);
 		Assert.True(SignedAngle(Car.transform.eulerAngles.x) < -1);
-		Teleport(148);
+		// The accel area before the gap brings the car across it; a slow car falls in.
+		Teleport(130);
 		StepUntil(() => CarPos.y < 0.25f);
 		StepUntil(() => CarPos.z > 153);
 		Assert.Equal(0.28f, CarPos.y, 2);
@@ -148,6 +152,9 @@ public class DrivingTests : SceneTest
 		Assert.False(Car.GetComponent<Car>().enabled);
 		Assert.False(Car.GetComponent<Animation>().isPlaying);
 		Assert.Equal(Vector3.zero, CarPos);
+		Car.GetComponent<Car>().enabled = true;
+		Host.Step();
+		Assert.Equal(1, Car.GetComponent<Animation>()["Drive"].speed);
 	}
 
 	[Fact]
