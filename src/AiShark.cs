@@ -25,13 +25,13 @@ public class AiShark : ICrash {
 	private AnimationState jumpAni;
 	[SerializeField]
 	private Animation ani;
-	private static bool flag;
+	private static bool listenerAdded;
 	private static CarController car=null;
 	private Transform child;
 	private Transform mTrans;
 	private Vector3 prePosition;
 	
-	bool m_creashed;
+	bool m_crashed;
 	TimeScaleNode m_tsn;
 	
 	void OnEnable()
@@ -51,14 +51,14 @@ public class AiShark : ICrash {
 	
 	static CarController.InstanceChangedDelegate bd;
 	/// <summary>
-	/// Registers the listener once for all sharks; the static flag stops each shark from adding
-	/// another copy.
+	/// Registers the listener once for all sharks; the static listenerAdded flag stops each shark
+	/// from adding another copy.
 	/// </summary>
 	public static void AddCarInstanceChangeListener()
 	{
-		if(!flag)
+		if(!listenerAdded)
 		{
-			flag=true;
+			listenerAdded=true;
 			CarController.instanceChangedEvent+=delegate {
 				car=CarController.Instance;
 			};
@@ -70,7 +70,7 @@ public class AiShark : ICrash {
 		this.state=state;
 		switch (state) {
 		case AiSharkState.Waiting:
-			m_creashed=false;
+			m_crashed=false;
 			break;
 			
 		case AiSharkState.Fly:
@@ -99,7 +99,7 @@ public class AiShark : ICrash {
 	void Fly_Update()
 	{
 		// After a hit, the leap stops turning and stops following the time scale.
-		if(m_creashed) return;
+		if(m_crashed) return;
 		
 		jumpAni.speed=m_tsn.TimeScaleHierarchy;		
 		child.Rotate(isRight?Vector3.back:Vector3.forward,rotateSpeed*m_tsn.DeltaTime,Space.World);	
@@ -149,7 +149,7 @@ public class AiShark : ICrash {
 	
 	public override void Crash ()
 	{
-		m_creashed=true;
+		m_crashed=true;
 		CrashWithCar();
 		ani.Stop();
 	}

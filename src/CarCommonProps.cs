@@ -14,7 +14,6 @@ public class CarCommonProps : MonoBehaviour,IGameRun {
 	public static WheelTrack[] tracks;
 	
 	[SerializeField]private int trackNum=2;
-#region kkkk
     private void Awake()
     {
         Instance = this;
@@ -85,25 +84,23 @@ public class CarCommonProps : MonoBehaviour,IGameRun {
     {
         if (CarController.Instance.wheels != null && CarController.Instance.wheels.Length == tracks.Length)
         {
-            int num = 0;
+            int wheelIndex = 0;
             foreach (var v in tracks)
             {
                 v.enabled = true;
                 // Pairs trail i with wheel i in order; the length check above keeps the index in
                 // range.
-                v.wheel = CarController.Instance.wheels[num++];
+                v.wheel = CarController.Instance.wheels[wheelIndex++];
                 v.Clear();
                 v.track = true;
             }
         }
     }
-#endregion
 	
 	
 	//游戏开始的时候
 
 
-#region kkkk
     public void InitGameRun()
     {
         AccArea.Clear();
@@ -117,7 +114,6 @@ public class CarCommonProps : MonoBehaviour,IGameRun {
         m_forwardSpeed.accAreaSpeed.acc = acc;
         m_forwardSpeed.n2oSpeed.acc = acc;
     }
-#endregion
     public void Add()
     {
         GameRunContainer.Add(this);

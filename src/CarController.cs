@@ -389,7 +389,7 @@ public class CarController:StateMachineBehaviourEx,IGameRun
 			//射线距离车底盘的长度
 			private float m_groundHeight=0.18f;
 			//射线与车底盘的互动长度
-			private float m_unterGround=0.2f;
+			private float m_underGround=0.2f;
 			//前齿轮的射线碰撞检测结果
 			private bool m_frontIsGround=true;
 			//中齿轮碰撞检测结果
@@ -440,8 +440,8 @@ public class CarController:StateMachineBehaviourEx,IGameRun
 							return;
 					}
 
-					m_frontIsGround = Physics.Raycast (frontRayEmitter.position, frontRayEmitter.TransformDirection ((Vector3.down)), out m_frontRay, m_groundHeight + m_unterGround, m_rayMask);
-					m_gearIsGround = Physics.Raycast (gearRayEmitter.position, gearRayEmitter.TransformDirection (Vector3.down), out m_gearRay, m_groundHeight + m_unterGround, m_rayMask);
+					m_frontIsGround = Physics.Raycast (frontRayEmitter.position, frontRayEmitter.TransformDirection ((Vector3.down)), out m_frontRay, m_groundHeight + m_underGround, m_rayMask);
+					m_gearIsGround = Physics.Raycast (gearRayEmitter.position, gearRayEmitter.TransformDirection (Vector3.down), out m_gearRay, m_groundHeight + m_underGround, m_rayMask);
 					m_preIsGround = m_isGround;
 					// Either ray counts as ground contact, but a running drop forces airborne so
 					// the car falls through.

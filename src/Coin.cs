@@ -14,7 +14,7 @@ public class Coin : MyMono
     private float m_Speed = 15f;
 
     public static CarController car;
-    private static bool flag = false;
+    private static bool listenerAdded = false;
     private TimeScaleNode m_tsn;
     private bool m_IsNeedMove;
     private float m_addSpeed = 5f;
@@ -44,13 +44,14 @@ public class Coin : MyMono
     }
 
     /// <summary>
-    /// The static flag makes sure the handler is added only once, whatever the number of coins.
+    /// The static listenerAdded flag makes sure the handler is added only once, whatever the
+    /// number of coins.
     /// </summary>
     public static void AddCarInstanceChangeListener()
     {
-        if (!flag)
+        if (!listenerAdded)
         {
-            flag = true;
+            listenerAdded = true;
             CarController.instanceChangedEvent += delegate()
             {
                 car = CarController.Instance;

@@ -27,28 +27,28 @@ public class FlyCommon : Fly
         // Direction of the sideways flight: a bird off centre flies further out on its own side;
         // near the centre it moves away from the car; if the car is also centred, the side is
         // random.
-        float flag = playPosX - curPosX;
+        float direction = playPosX - curPosX;
         if (curPosX > 0.05f)
         {
-            flag = 1;
+            direction = 1;
         }
         else if (curPosX < -0.05f)
         {
-            flag = -1;
+            direction = -1;
         }
-        else if (flag > 0.05f)
+        else if (direction > 0.05f)
         {
-            flag = -1;
+            direction = -1;
         }
-        else if (flag < -0.05f)
+        else if (direction < -0.05f)
         {
-            flag = 1;
+            direction = 1;
         }
         else
         {
-            flag = Random.Range(0, 2) * 2 - 1;
+            direction = Random.Range(0, 2) * 2 - 1;
         }
-        m_curSpeed = new Vector3(15 * flag, 0, 20);
+        m_curSpeed = new Vector3(15 * direction, 0, 20);
         // Acceleration is minus twice the start speed, so z speed reaches zero after 0.5 s of
         // scaled time and FixedUpdate stops moving the bird.
         acceleration = -m_curSpeed * 2;

@@ -17,7 +17,7 @@ public class SuperStone : ICrash {
 
     private static CarController car = null;
 
-    private static bool flag = false;
+    private static bool listenerAdded = false;
     private SuperStoneState state;
 
     private Transform child;
@@ -60,9 +60,9 @@ public class SuperStone : ICrash {
 	
 	public static void AddCarInstanceChangeListener()
     {
-        if (!flag)
+        if (!listenerAdded)
         {
-            flag = true;
+            listenerAdded = true;
             CarController.instanceChangedEvent += delegate()
             {
                 car = CarController.Instance;
@@ -99,7 +99,7 @@ public class SuperStone : ICrash {
                 Waiting_Update();
                 break;
             case SuperStoneState.Drop:
-                Fly_Update();
+                Drop_Update();
                 break;
             case SuperStoneState.Stand:
                 Stand_Update();
@@ -109,7 +109,7 @@ public class SuperStone : ICrash {
         }
     }
 
-    private void Fly_Update()
+    private void Drop_Update()
     {
         // Without psDust the stone never leaves the Drop state.
         if (psDust != null && dropAni.time >= aniTime)

@@ -33,7 +33,7 @@ public class WheelTrack : MonoBehaviour
         //Each Wheel trailer is a quad (poly).
         int[] tris = new int[amount * 6];
 
-        Vector2[] temp = new Vector2[]{
+        Vector2[] cornerUvs = new Vector2[]{
             new Vector2(0, 1), new Vector2(1, 1), 
             new Vector2(1, 0), new Vector2(0, 0)
         };
@@ -42,7 +42,7 @@ public class WheelTrack : MonoBehaviour
         {
             vertices[i] = Vector3.down;
             normals[i] = Vector3.up;
-            uvs[i] = temp[i % 4];
+            uvs[i] = cornerUvs[i % 4];
         }
         for (int i = 0; i < amount; i++)
         {
