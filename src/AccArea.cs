@@ -22,7 +22,7 @@ public class AccArea : AIParent
 
     private void OnTriggerEnter(Collider other)
     {
-        if ((other.tag == "Player"))
+        if (other.tag == "Player")
         {
             carInAccNum++;
             if (carInAccNum == 1)
@@ -33,7 +33,7 @@ public class AccArea : AIParent
     }
     private void OnTriggerExit(Collider other)
     {
-        if ((other.tag == "Player"))
+        if (other.tag == "Player")
         {
             carInAccNum--;
             if (carInAccNum == 0)

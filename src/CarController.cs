@@ -27,8 +27,6 @@ public class CarController:StateMachineBehaviourEx,IGameRun
 		public static event InstanceChangedDelegate instanceChangedEvent;
 		public static CarController Instance {
 				get {
-						if (_instance == null) {
-						}
 						return _instance;
 				}
 		}
@@ -440,7 +438,7 @@ public class CarController:StateMachineBehaviourEx,IGameRun
 							return;
 					}
 
-					m_frontIsGround = Physics.Raycast (frontRayEmitter.position, frontRayEmitter.TransformDirection ((Vector3.down)), out m_frontRay, m_groundHeight + m_underGround, m_rayMask);
+					m_frontIsGround = Physics.Raycast (frontRayEmitter.position, frontRayEmitter.TransformDirection (Vector3.down), out m_frontRay, m_groundHeight + m_underGround, m_rayMask);
 					m_gearIsGround = Physics.Raycast (gearRayEmitter.position, gearRayEmitter.TransformDirection (Vector3.down), out m_gearRay, m_groundHeight + m_underGround, m_rayMask);
 					m_preIsGround = m_isGround;
 					// Either ray counts as ground contact, but a running drop forces airborne so
@@ -449,7 +447,7 @@ public class CarController:StateMachineBehaviourEx,IGameRun
                     if (m_isGround) {
                         crashedOnAir = false;
                     }
-					Debug.DrawRay (frontRayEmitter.position, frontRayEmitter.TransformDirection ((Vector3.down))	, Color.red);
+					Debug.DrawRay (frontRayEmitter.position, frontRayEmitter.TransformDirection (Vector3.down)	, Color.red);
 					Debug.DrawRay (gearRayEmitter.position, gearRayEmitter.TransformDirection (Vector3.down), Color.red);
 	
 			}
@@ -533,10 +531,9 @@ public class CarController:StateMachineBehaviourEx,IGameRun
 			//应用地面
 			private void ApplyGround ()
 			{
-					float deltaHeight = 0;					
 					// Pulls the body back to m_groundHeight above the front hit point, or above the
 					// gear hit point when only the gear ray hits.
-					deltaHeight = m_groundHeight - (m_frontIsGround ? m_frontRay.distance : m_gearRay.distance);	
+					float deltaHeight = m_groundHeight - (m_frontIsGround ? m_frontRay.distance : m_gearRay.distance);	
 					container.transform.Translate (0, deltaHeight, 0, Space.Self);
 					float rotateX = 0;
 					//双轮碰触地面的指定偏角
@@ -667,7 +664,7 @@ public class CarController:StateMachineBehaviourEx,IGameRun
 			private void InitRoadsPosition ()
 			{
 					float startX = mostLeftPos;
-					roadsPosition = new float[(int)trackNum];
+					roadsPosition = new float[trackNum];
 					for (int i = 0; i < trackNum; i++) {
 							roadsPosition [i] = startX;
 							startX += trackWide;
@@ -759,7 +756,7 @@ public class CarController:StateMachineBehaviourEx,IGameRun
 			public void UpdateEmmiter (float timeScale)
 			{
 					// Only playing sand effects follow the time scale.
-					if ((psSand != null && psSand.Length > 0 && result)) {		//还原特效的TimeScale,是为了那些流星在战斗中能够继续移动
+					if (psSand != null && psSand.Length > 0 && result) {		//还原特效的TimeScale,是为了那些流星在战斗中能够继续移动
 							foreach (var item in psSand) {
 									item.playbackSpeed = timeScale;
 							}
@@ -768,7 +765,7 @@ public class CarController:StateMachineBehaviourEx,IGameRun
 
 			public void ClearWhenScreenBlack ()
 			{
-					if ((psSand != null && psSand.Length > 0 && result)) {		//还原特效的TimeScale,是为了那些流星在战斗中能够继续移动
+					if (psSand != null && psSand.Length > 0 && result) {		//还原特效的TimeScale,是为了那些流星在战斗中能够继续移动
 							foreach (var item in psSand) {
 									item.playbackSpeed = 1;
 									item.Stop();
@@ -1021,7 +1018,7 @@ public class CarController:StateMachineBehaviourEx,IGameRun
 				car.carSpeed = (transform.position - mPrePosition).magnitude / m_tsn.DeltaTime;
 				mPrePosition = transform.position;
 				
-				Vector3 pos = new Vector3 (claTrans.transform.position.x, 0, claTrans.transform.position.z);
+				Vector3 pos = new Vector3 (claTrans.position.x, 0, claTrans.position.z);
 				// The look-at is skipped for the first frames after entering Begin, until the
 				// countdown passes zero.
 				if (waitSomeFrame-- < 0) {

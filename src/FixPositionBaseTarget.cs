@@ -11,12 +11,12 @@ public class FixPositionBaseTarget : MyMono
 	void Awake () 
 	{
         // The offset is taken once in Awake, so target must be assigned before then.
-        offsetFromTarget = transform.position - target.transform.position;
+        offsetFromTarget = transform.position - target.position;
     }
 	
     void LateUpdate()
     {
-        transform.position = offsetFromTarget + target.transform.position ;
+        transform.position = offsetFromTarget + target.position ;
         if(reverseX)
         {
             // Mirrors and scales x: a world x of 2 with controlField 0.5 becomes -1.

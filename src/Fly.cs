@@ -68,7 +68,7 @@ public class FlyCommon : Fly
         }
 
         m_curSpeed += m_tsn.DeltaTime * acceleration;
-        transform.position += m_curSpeed * m_tsn.DeltaTime; ;
+        transform.position += m_curSpeed * m_tsn.DeltaTime;
     }
 
 }

@@ -36,6 +36,6 @@ public class SharkFly : Fly
     void FixedUpdate()
     {
         m_curSpeed.y -= gravity * m_tsn.DeltaTime;
-        transform.position += m_curSpeed * m_tsn.DeltaTime; ;
+        transform.position += m_curSpeed * m_tsn.DeltaTime;
     }
 }

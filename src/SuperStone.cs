@@ -138,14 +138,11 @@ public class SuperStone : ICrash {
             return;
         }
 
-        float posX = transform.position.x;
+        // Drops when the car would cover the gap within the drop animation, plus a margin: at
+        // speed 20 with a 1 s clip and margin 5, it falls once the gap is 25 or less.
+        if (car.GetCurForwardSpeed() * aniTime + fields[index].targetOffsetFromCarGround >= testOffset)
         {
-            // Drops when the car would cover the gap within the drop animation, plus a margin: at
-            // speed 20 with a 1 s clip and margin 5, it falls once the gap is 25 or less.
-            if (car.GetCurForwardSpeed() * aniTime + fields[index].targetOffsetFromCarGround >= testOffset)
-            {
-                SetState(SuperStoneState.Drop);
-            }
+            SetState(SuperStoneState.Drop);
         }
     }
 
