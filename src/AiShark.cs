@@ -49,7 +49,6 @@ public class AiShark : ICrash {
 		SetState(AiSharkState.Waiting);		
 	}
 	
-	static CarController.InstanceChangedDelegate bd;
 	/// <summary>
 	/// Registers the listener once for all sharks; the static listenerAdded flag stops each shark
 	/// from adding another copy.

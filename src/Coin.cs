@@ -20,7 +20,6 @@ public class Coin : MyMono
     private float m_addSpeed = 5f;
 
     public float beEatRange = 0.7f;
-    int i = 1;
 
 
 
@@ -63,8 +62,6 @@ public class Coin : MyMono
 
     private Transform mTrans;
     public static bool isInMagnet;
-
-    private float tempS = 0.1f;
 
     /// <summary>
     /// Returns false once the coin is eaten, so the magnet branch of FixedUpdate stops for this
